@@ -11,7 +11,7 @@ public class GameModeUI : ScalableUI
     /// </summary>
     public void Tournament()
     {
-        GameManager.gameMode = GameMode.Tournament;
+        GameManager.gameMode = GameMode.HotSeat;
         navigationManager.Navigate(GameSetupUI.ID);
     }
 

@@ -1,3 +1,4 @@
+using Pool;
 using Pool.Rules;
 using UnityEngine;
 using UnityEngine.UI;
@@ -82,7 +83,7 @@ public class GameSetupUI : ScalableUI
             GameManager.isTrickShot = true;
             LoadTrickShot();
         }
-        panelDifficulty.SetActive(GameManager.gameMode == GameMode.Tournament);
+        panelDifficulty.SetActive(GameManager.gameMode == GameMode.HotSeat);
         UpdateStartButton();
         rulesText.text = GameManager.gameMode == GameMode.Practice ?
             LocalizationManager.instance.Get("MenuTrickShotsDesc", TextFormatting.Normal) :

@@ -15,7 +15,7 @@ public class GameTypeUI8BallPool : GameTypeUIBase
     void Start()
     {
         // Player 2 is labelled "P2" in pass-and-play and "AI" otherwise.
-        player2Text.text = poolManager.GetGameMode() == PoolManager.GameMode.GM_PASSNPLAY ?
+        player2Text.text = poolManager.GetGameMode() == Rules.GameMode.PassAndPlay ?
             "P2" : "AI";
     }
 

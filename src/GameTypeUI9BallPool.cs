@@ -12,7 +12,7 @@ public class GameTypeUI9BallPool : GameTypeUIBase
 
     void Start()
     {
-        player2Text.text = poolManager.GetGameMode() == PoolManager.GameMode.GM_PASSNPLAY ?
+        player2Text.text = poolManager.GetGameMode() == Rules.GameMode.PassAndPlay ?
             "P2" : "AI";
     }
 

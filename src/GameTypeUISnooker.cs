@@ -14,7 +14,7 @@ public class GameTypeUISnooker : GameTypeUIBase
 
     void Start()
     {
-        player2Text.text = poolManager.GetGameMode() == PoolManager.GameMode.GM_PASSNPLAY ?
+        player2Text.text = poolManager.GetGameMode() == Rules.GameMode.PassAndPlay ?
             "P2" : "AI";
     }
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Pool.Monetization;
 
 /// <summary>
 /// Inicia configurações do aplicativo e do menu principal e permite se

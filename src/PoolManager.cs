@@ -226,6 +226,13 @@ public class PoolManager : MonoBehaviour {
             return;
         }
 
+        // The first key or mouse press swaps the touch controls for the key-and-mouse help.
+        if (inputMethod == InputMethod.Touch && Input.anyKeyDown && !IsShotReplaying()) {
+            inputMethod = InputMethod.KeyAndMouse;
+            navigationManager.CloseCurrentDialog();
+            ShowControlUI();
+        }
+
         // Handle user input
         if (Input.GetKeyDown(keyTogglePause) || 
             Input.GetKeyDown(KeyCode.Escape) || 
@@ -595,6 +602,7 @@ public class PoolManager : MonoBehaviour {
             }
             case Rules.TurnType.TT_NINEBALL_PUSH_OUT: {
                 nextDecision = Rules.Decision.DEC_KEEP_SHOOTING;
+                SpotBall(Ball.Type.NINE); // a nine potted on the push out stands on its spot again
                 break;
             }
         }

@@ -1,0 +1,3 @@
+namespace Pool {
+	public enum InputMethod { Touch, KeyAndMouse }
+}

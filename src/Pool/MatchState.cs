@@ -1,0 +1,3 @@
+namespace Pool {
+	public enum MatchState { Loading, Playing, Paused, Won }
+}

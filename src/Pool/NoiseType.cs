@@ -1,0 +1,3 @@
+namespace Pool {
+	public enum NoiseType { NT_NONE, NT_GAUSSIAN }
+}

@@ -1,0 +1,3 @@
+namespace Pool.Rules {
+	public enum ShotResult { SR_OK, SR_SHOT_IMPOSSIBLE }
+}

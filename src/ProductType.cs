@@ -1,0 +1,1 @@
+public enum ProductType { Consumable, Durable }

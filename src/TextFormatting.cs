@@ -1,0 +1,1 @@
+public enum TextFormatting { Normal, ToUpperCase }
