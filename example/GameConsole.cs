@@ -191,6 +191,7 @@ public class GameConsole
 		ShotParams sp = manager.GetComponent<PoolManager>().GetShotParams();
 		StringBuilder sb = new StringBuilder();
 		sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "shot: a={0:0.0} b={1:0.0} theta={2:0.0} phi={3:0.0} v={4:0.00}", sp.a, sp.b, sp.theta, sp.phi, sp.v));
+		sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "power: {0:0.00}", GameObject.Find("Cue").GetComponent<CueController>().GetPower()));
 		foreach (AlignedLineRenderer line in manager.GetComponentsInChildren<AlignedLineRenderer>())
 		{
 			if (!line.enabled || line.Points.Length == 0) sb.AppendLine(line.name + ": hidden");

@@ -47,11 +47,14 @@ static class SceneKit
 		return label;
 	}
 
-	/// A label that LocalizeText fills from the language file.
+	static readonly Font[] replacementFonts = { new Font("Hindi"), new Font("Thai") };
+
+	/// A label that LocalizeText fills from the language file, in the language's font.
 	public static Text Localized(Transform parent, string name, string key)
 	{
 		LocalizeText localize = Rect(name, parent).gameObject.AddComponent<LocalizeText>();
 		localize.key = key;
+		localize.gameObject.AddComponent<FontReplacer>().fonts = replacementFonts;
 		return localize.GetComponent<Text>();
 	}
 

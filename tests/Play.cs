@@ -15,11 +15,15 @@ public class Play
 	public readonly GameConsole Console = new GameConsole();
 	readonly StringWriter output = new StringWriter();
 
-	public Play(params string[] commands)
+	public Play(params string[] commands) : this(null, commands) { }
+
+	/// setup runs on fresh default settings, before the game starts.
+	public Play(Action setup, params string[] commands)
 	{
 		EngineHost.Reset();
 		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "pool-tests-" + Guid.NewGuid() + ".txt");
 		StorageManager.Reset();
+		setup?.Invoke();
 		Run(() => Console.Start());
 		Do(commands);
 	}
@@ -34,6 +38,14 @@ public class Play
 	}
 
 	public string Screen() => Console.Screen();
+
+	/// Runs game seconds until the condition holds: the computer thinks on a worker thread in real time.
+	public void WaitUntil(Func<bool> condition, int realSeconds = 60)
+	{
+		DateTime end = DateTime.Now.AddSeconds(realSeconds);
+		while (!condition() && DateTime.Now < end) Do("wait 1");
+		Do("wait 15");
+	}
 
 	void Run(Action action)
 	{
