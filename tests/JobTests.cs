@@ -22,6 +22,7 @@ public class JobTests
 		play = new Play(() => { AdMobManager.HideBannerAd(); GameManager.gamesCompleted = 10; }, "wait 2");
 		Assert.Contains("== CanvasPremiumBundle ==", play.Screen());
 		Assert.DoesNotContain("[ad] banner", play.Output);
+		Assert.False(play.Console.Execute("quit"));
 	}
 
 	[Fact]

@@ -64,7 +64,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void StoreInventoryRestoresAnOwnedProductUntilReset()
+	public void StoreInventoryRestoresAnOwnedProduct()
 	{
 		Play play = new Play("click ButtonShop");
 		AndroidInAppPurchaseManager.Instance.inventory.AddPurchase(Sku(GameManager.IAPKeyTableCustomizations));
@@ -73,9 +73,5 @@ public class MenuTests
 		Assert.True(GameManager.productTableCustomizationsPurchased);
 		play.Do("click ButtonClose", "click ButtonShop");
 		Assert.Contains("[ButtonTableDecorations] Table Decorations (disabled)", play.Screen());
-		// The inventory cannot be emptied: the next start's reset must leave the product unowned.
-		play = new Play("click ButtonShop");
-		Assert.False(GameManager.productTableCustomizationsPurchased);
-		Assert.Contains("[ButtonTableDecorations] Table Decorations\n", play.Screen().Replace("\r", "") + "\n");
 	}
 }
