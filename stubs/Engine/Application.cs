@@ -121,8 +121,6 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value) { Values[key] = value; }
 		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
 
 		static T Get<T>(string key, T defaultValue) {
@@ -186,7 +184,6 @@ namespace UnityEngine {
 	/// <summary>Each call prints one line.</summary>
 	public static class Debug {
 		public static void Log(object message) { EngineHost.Print("[log] " + Text(message)); }
-		public static void LogWarning(object message) { EngineHost.Print("[warning] " + Text(message)); }
 		public static void LogError(object message) { EngineHost.Print("[error] " + Text(message)); }
 
 		static string Text(object message) => message == null ? "Null" : message.ToString();

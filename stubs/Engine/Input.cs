@@ -13,7 +13,6 @@ namespace UnityEngine {
 			public bool Held(T k) => held.Contains(k);
 			public bool Down(T k) => down.Contains(k);
 			public bool Up(T k) => up.Contains(k);
-			public bool AnyHeld => held.Count > 0;
 			public bool AnyDown => down.Count > 0;
 
 			public void Set(T k, bool pressed) {
@@ -48,7 +47,6 @@ namespace UnityEngine {
 		public static bool GetMouseButton(int button) => buttons.Held(button);
 		public static bool GetMouseButtonDown(int button) => buttons.Down(button);
 		public static bool GetMouseButtonUp(int button) => buttons.Up(button);
-		public static bool anyKey => keys.AnyHeld || buttons.AnyHeld;
 		public static bool anyKeyDown => keys.AnyDown || buttons.AnyDown;
 		public static Vector3 mousePosition => mouse;
 

@@ -326,25 +326,21 @@ namespace UnityEngine {
 	/// <summary>Frame time: a fixed step of 1/60 s from the start, scaled by timeScale.</summary>
 	public static class Time {
 		const float Step = 1f / 60f;
-		internal static double now, unscaledNow;
+		internal static double now;
 		static float scale = 1f;
 
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
 		public static float deltaTime => Step * scale;
-		public static float unscaledDeltaTime => Step;
-		public static float time => (float)now;
-		public static float unscaledTime => (float)unscaledNow;
 		public static int frameCount { get; private set; }
 
 		internal static void Advance() {
 			frameCount++;
 			now += deltaTime;
-			unscaledNow += Step;
 		}
 
 		internal static void Reset() {
 			frameCount = 0;
-			now = unscaledNow = 0;
+			now = 0;
 			scale = 1f;
 		}
 	}

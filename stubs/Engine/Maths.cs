@@ -228,11 +228,6 @@ namespace UnityEngine {
 				m33 = 1f
 			};
 		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 p) {
-			return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13,
-				m20 * p.x + m21 * p.y + m22 * p.z + m23);
-		}
 	}
 
 	public struct Color {
@@ -244,7 +239,6 @@ namespace UnityEngine {
 		public static Color white => new Color(1f, 1f, 1f, 1f);
 		public static Color black => new Color(0f, 0f, 0f, 1f);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-		public static Color grey => gray;
 		public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
 		public static Color clear => new Color(0f, 0f, 0f, 0f);
 
@@ -258,8 +252,6 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float PI = (float)Math.PI;
-		public const float Deg2Rad = PI / 180f;
-		public const float Rad2Deg = 180f / PI;
 		public const float Epsilon = float.Epsilon;
 
 		public static float Abs(float f) => Math.Abs(f);
@@ -289,7 +281,6 @@ namespace UnityEngine {
 	public static class Random {
 		static System.Random rng = new System.Random();
 
-		public static void InitState(int seed) { rng = new System.Random(seed); }
 
 		public static float value => (float)rng.NextDouble();
 

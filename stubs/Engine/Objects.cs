@@ -181,12 +181,10 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) {
+		public static GameObject FindGameObjectWithTag(string tag) {
 			foreach (GameObject go in EngineHost.AllObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
-
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			EngineHost.Send(new List<GameObject> { this }, methodName, value, options);
@@ -252,7 +250,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour {
@@ -260,9 +257,7 @@ namespace UnityEngine {
 
 		public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
 
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 
-		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, routine); }
 
 		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
 

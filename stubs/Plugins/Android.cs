@@ -35,8 +35,6 @@ public class GoogleMobileAdBanner
 		this.size = size;
 	}
 
-	public bool IsShown { get { return shown; } }
-
 	public void SetBannerPosition(TextAnchor position)
 	{
 		if (shown && position != anchor) Console.WriteLine("[ad] banner moved to {0}", position);
