@@ -134,6 +134,19 @@ namespace Pool.Rules {
 			}
 		}
 
+		/// The lowest object ball on the table, counting the balls the shot potted when shot is
+		/// given (then the result is the lowest ball when the shot began).
+		protected Ball.Type lowestBall(ShotEvents shot) {
+			Ball.Type lowest = Ball.Type.UNKNOWN_ID;
+			foreach (Ball b in state.getBalls()) {
+				Ball.Type id = b.getID();
+				if (id != Ball.Type.CUE && id < lowest && (b.isInPlay() || (shot != null && shot.potted.Contains(id)))) {
+					lowest = id;
+				}
+			}
+			return lowest;
+		}
+
 		/// The object balls (not the cue ball) still on the table.
 		protected int ballsInPlay() {
 			int n = 0;

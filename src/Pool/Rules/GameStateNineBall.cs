@@ -56,18 +56,5 @@ namespace Pool.Rules {
 			}
 			turnType = wasBreak ? TurnType.TT_NINEBALL_FIRST_SHOT : TurnType.TT_NORMAL;
 		}
-
-		/// The lowest object ball on the table, counting the balls the shot potted when shot is
-		/// given (then the result is the lowest ball when the shot began).
-		Ball.Type lowestBall(ShotEvents shot) {
-			Ball.Type lowest = Ball.Type.UNKNOWN_ID;
-			foreach (Ball b in state.getBalls()) {
-				Ball.Type id = b.getID();
-				if (id != Ball.Type.CUE && id < lowest && (b.isInPlay() || (shot != null && shot.potted.Contains(id)))) {
-					lowest = id;
-				}
-			}
-			return lowest;
-		}
 	}
 }

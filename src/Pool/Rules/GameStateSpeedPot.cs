@@ -1,7 +1,8 @@
 using System;
 
 namespace Pool.Rules {
-	public class GameStateSpeedPot : GameState {
+	/// Free shots against the clock.
+	public class GameStateSpeedPot : GameStateFreeShots {
 		/// Seconds left on the clock.
 		public float time = 120;
 		/// Seconds credited per potted ball.
@@ -10,7 +11,6 @@ namespace Pool.Rules {
 		public int pocketedBalls;
 
 		public GameStateSpeedPot(double timeLeft1, double timeLeft2) : base(timeLeft1, timeLeft2) {
-			rack();
 		}
 
 		public void update(float dt) {
@@ -19,22 +19,11 @@ namespace Pool.Rules {
 
 		public bool isLost() { return time <= 0; }
 
-		protected override void rack() {
-			placeTriangle(footSpot());
-			placeCueBehindHeadString();
-			turnType = TurnType.TT_BREAK;
-		}
-
 		protected override void applyRules(ShotEvents shot) {
 			// A scratch costs one ball's bonus.
 			pocketedBalls = shot.potted.Count - (shot.cuePotted ? 1 : 0);
 			time += pocketedBalls * timeBonus;
-			if (ballsInPlay() == 0) {
-				turnType = TurnType.TT_WIN;
-			}
-			else {
-				turnType = shot.cuePotted ? TurnType.TT_BALL_IN_HAND : TurnType.TT_NORMAL;
-			}
+			base.applyRules(shot);
 		}
 	}
 }

@@ -29,7 +29,7 @@ namespace Pool.Rules {
 		}
 
 		protected override bool isTarget(Ball.Type ball) {
-			return !data.sinkInOrder || ball == lowestInPlay();
+			return !data.sinkInOrder || ball == lowestBall(null);
 		}
 
 		protected override void applyRules(ShotEvents shot) {
@@ -40,7 +40,7 @@ namespace Pool.Rules {
 					for (int j = i + 1; j < shot.potted.Count; j++) {
 						failed |= shot.potted[j] < shot.potted[i];
 					}
-					failed |= lowestInPlay() < shot.potted[i];
+					failed |= lowestBall(null) < shot.potted[i];
 				}
 			}
 			bool targetsMet = true;
@@ -63,16 +63,6 @@ namespace Pool.Rules {
 			else {
 				turnType = shot.cuePotted ? TurnType.TT_BALL_IN_HAND : TurnType.TT_NORMAL;
 			}
-		}
-
-		Ball.Type lowestInPlay() {
-			Ball.Type lowest = Ball.Type.UNKNOWN_ID;
-			foreach (Ball b in state.getBalls()) {
-				if (b.getID() != Ball.Type.CUE && b.isInPlay() && b.getID() < lowest) {
-					lowest = b.getID();
-				}
-			}
-			return lowest;
 		}
 	}
 }
