@@ -173,7 +173,7 @@ namespace UnityEngine {
 			foreach (Component c in dying) {
 				if (c is MonoBehaviour mb) {
 					if (mb.awoken) Call(mb, "OnDestroy");
-					StopCoroutines(mb, null);
+					StopCoroutines(mb);
 					behaviours.Remove(mb);
 				}
 				c.destroyed = true;
@@ -260,9 +260,9 @@ namespace UnityEngine {
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine) {
+		internal static void StopCoroutines(MonoBehaviour owner) {
 			foreach (Coroutine c in coroutines) {
-				if (ReferenceEquals(c.owner, owner) && (routine == null || c.routine == routine)) c.done = true;
+				if (ReferenceEquals(c.owner, owner)) c.done = true;
 			}
 		}
 

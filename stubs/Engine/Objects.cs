@@ -88,7 +88,7 @@ namespace UnityEngine {
 					foreach (Component c in go.components.ToArray()) {
 						if (c is MonoBehaviour mb) {
 							mb.Refresh();
-							EngineHost.StopCoroutines(mb, null);
+							EngineHost.StopCoroutines(mb);
 						}
 					}
 				}
@@ -259,7 +259,7 @@ namespace UnityEngine {
 
 
 
-		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
+		public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
 
 		/// <summary>Calls OnEnable or OnDisable when the behaviour starts or stops being enabled on an active object.</summary>
 		internal void Refresh() {
