@@ -38,8 +38,8 @@ public class GameManager {
   public static GameMode gameMode;
 	public static GameType gameType;
 	public static TrickShotData trickShotData;
-	public static readonly int trickShotCount = 383;
-	public static readonly int challangeCount = 347;
+	public static readonly int trickShotCount = 3;
+	public static readonly int challangeCount = 3;
   public static bool isTrickShot = true;
 
 	public static Dictionary<string, PurchasableProduct> purchasableProducts = new Dictionary<string, PurchasableProduct> {

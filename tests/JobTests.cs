@@ -104,6 +104,9 @@ public class JobTests
 		Assert.Equal(new[] { 3, 0 }, GameManager.unlockedTrickShots);
 		play.Do("click ButtonNext", "wait 1");
 		Assert.Contains("Shots left: 4", play.Screen());
+		play = new Play(() => StorageManager.SetTrickShot(2), "click ButtonPlay", "click ButtonPractice", "click ButtonStart", "click ButtonStart",
+			"wait 1", "key LeftArrow down", "frames 2181", "key LeftArrow up", "key Space down", "frames 30", "key Space up", "wait 6");
+		Assert.Contains("[ButtonNext] Next (disabled)", play.Screen());
 	}
 
 	[Fact]
