@@ -89,7 +89,7 @@ public class PhysicsTests
 		TableState ts = On((Ball.Type.CUE, W / 2, 0.8), (Ball.Type.ONE, W / 2, 1.1));
 		List<Event> events = ts.executeShot(new ShotParams(0, b, 5, 90, 3), true, false).getEventList();
 		int hit = events.FindIndex(e => e.getType() == Event.Type.BALL_COLLISION);
-		Assert.Equal(0, events[hit].getBall1Data().getVelocity().y, 6);
+		Assert.Equal(0, events[hit].getBall1Data().getVelocity().Mag());
 		Event rolls = events.Find(e => e.getTime() > events[hit].getTime() && e.getType() == Event.Type.STATE_CHANGE
 			&& e.getBall1() == Ball.Type.CUE);
 		Assert.Equal(Ball.State.ROLLING, rolls.getBall1Data().getState());

@@ -199,6 +199,8 @@ namespace Pool {
 			}
 			b1.velocity = b1.velocity + nrm*(n1 - v1);
 			b2.velocity = b2.velocity + nrm*(n2 - v2);
+			if (b1.velocity.Mag() <= EPS_V) b1.velocity = new Vector();
+			if (b2.velocity.Mag() <= EPS_V) b2.velocity = new Vector();
 			classify(b1);
 			classify(b2);
 			refresh(i, j);
