@@ -170,6 +170,8 @@ public class JobTests
 		Play play = new Play(() => GameManager.gamesCompleted = 4, "click ButtonPlay", "click ButtonPractice", "click ButtonStart",
 			"click ButtonStart", "wait 1", "key P down", "key P up");
 		Assert.Contains("PAUSED", play.Screen());
+		play.Do("key P down", "key P up", "key P down", "key P up");
+		Assert.Contains("PAUSED", play.Screen());
 		play.Do("click ButtonResume", "key RightArrow down", "frames 600", "key RightArrow up",
 			"key Space down", "frames 30", "key Space up", "wait 5");
 		Assert.Contains("== CanvasRateAndReview ==", play.Screen());

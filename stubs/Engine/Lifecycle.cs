@@ -42,9 +42,9 @@ namespace UnityEngine {
 					if (Call(b, "Start") is IEnumerator routine) b.StartCoroutine(routine);
 				}
 			}
-			foreach (MonoBehaviour b in behaviours.ToArray()) if (b.live && b.started) Call(b, "Update");
+			foreach (MonoBehaviour b in behaviours.FindAll(m => m.live && m.started)) if (b.live) Call(b, "Update");
 			Resume(false);
-			foreach (MonoBehaviour b in behaviours.ToArray()) if (b.live && b.started) Call(b, "LateUpdate");
+			foreach (MonoBehaviour b in behaviours.FindAll(m => m.live && m.started)) if (b.live) Call(b, "LateUpdate");
 			Resume(true);
 			while (doomed.Count > 0) {
 				Object[] list = doomed.ToArray();
