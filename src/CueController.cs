@@ -753,7 +753,7 @@ public class CueController : MonoBehaviour
 		bool adjust = Mathf.Abs((float) (sp.a - tp.a)) > 0.01f
 			|| Mathf.Abs((float) (sp.b - tp.b)) > 0.01f
 			|| Mathf.Abs((float) (sp.theta - tp.theta)) > 0.01f
-			|| Mathf.Abs((float) (sp.phi - tp.phi)) > 0.01f 
+			|| Mathf.Abs(Mathf.DeltaAngle((float) sp.phi, (float) tp.phi)) > 0.01f 
 			|| Mathf.Abs((float) (sp.v - tp.v)) > 0.01f;
 
 		if(adjust)

@@ -72,6 +72,22 @@ public class JobTests
 	}
 
 	[Fact]
+	public void ComputerAimJustBelowMinusNinetyDegreesIsReached()
+	{
+		Play play = new Play("click ButtonPlay", "click ButtonPassAndPlay", "click ButtonStart", "wait 1");
+		CueController cue = GameObject.Find("Cue").GetComponent<CueController>();
+		ShotParams sp = GameObject.Find("PoolManager").GetComponent<PoolManager>().GetShotParams();
+		cue.controllable = false;
+		cue.aiEnabled = true;
+		cue.aiYaw = (float)sp.phi;
+		cue.aiPitch = (float)sp.theta;
+		cue.aiPower = (float)sp.v;
+		int frames = 0;
+		while (cue.Adjust(new ShotParams(0, 0, sp.theta, -90.2, sp.v)) && frames++ < 300) play.Do("frames 1");
+		Assert.True(frames < 300);
+	}
+
+	[Fact]
 	public void NineBallPassAndPlayBreaks()
 	{
 		Play play = new Play(new[] { "click ButtonPlay", "click ButtonPassAndPlay", "toggle Toggle9BallPool", "click ButtonStart" }.Concat(Break).ToArray());

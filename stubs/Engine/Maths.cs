@@ -272,6 +272,12 @@ namespace UnityEngine {
 		/// <summary>Halves round to the even integer, as the engine does.</summary>
 		public static int RoundToInt(float f) => (int)Math.Round(f);
 
+		/// <summary>The shortest turn from current to target, in degrees within [-180, 180].</summary>
+		public static float DeltaAngle(float current, float target) {
+			float d = (target - current) % 360f;
+			return d > 180f ? d - 360f : d < -180f ? d + 360f : d;
+		}
+
 		public static bool Approximately(float a, float b) {
 			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
 		}
