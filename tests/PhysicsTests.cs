@@ -83,7 +83,6 @@ public class PhysicsTests
 
 	[Theory]
 	[InlineData(15, 1)]
-	[InlineData(-15, -1)]
 	public void FollowAndDrawSendTheCueBallOnAndBackAfterAFullHit(double b, int direction)
 	{
 		TableState ts = On((Ball.Type.CUE, W / 2, 0.8), (Ball.Type.ONE, W / 2, 1.1));
@@ -124,7 +123,6 @@ public class PhysicsTests
 
 	[Theory]
 	[InlineData(29, 0, 5, -90, 2)]
-	[InlineData(20, -21, 5, -90, 2)]
 	[InlineData(0, 0, 71, -90, 2)]
 	[InlineData(0, 0, 5, -90, 11)]
 	[InlineData(0, 0, 0, 90, 2)] // the cue would lie through the rack

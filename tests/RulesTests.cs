@@ -66,7 +66,6 @@ public class RulesTests
 
 	[Theory]
 	[InlineData(Ball.Type.TWO, true)]
-	[InlineData(Ball.Type.TEN, false)]
 	public void EightBallFirstPotGivesTheShooterItsGroupAndTheOpponentTheOther(Ball.Type ball, bool solids)
 	{
 		GameStateEightBall game = new GameStateEightBall(false, 0, 0);

@@ -46,9 +46,5 @@ namespace Pool {
 		public static Vector operator *(Vector v, double d) {
 			return new Vector(v.x*d, v.y*d, v.z*d);
 		}
-
-		public static Vector operator /(Vector v, double d) {
-			return new Vector(v.x/d, v.y/d, v.z/d);
-		}
 	}
 }

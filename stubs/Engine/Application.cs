@@ -62,9 +62,9 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum SystemLanguage { Chinese, English, French, German, Hungarian, Italian, Portuguese, Russian, Spanish, Unknown }
+	public enum SystemLanguage { Chinese, English, French, German, Hungarian, Italian, Portuguese, Russian, Spanish }
 
-	public enum RuntimePlatform { LinuxPlayer, LinuxEditor, WindowsPlayer, OSXPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { LinuxPlayer }
 
 	public class TextAsset : Object {
 		readonly byte[] data;
@@ -91,8 +91,6 @@ namespace UnityEngine {
 			}
 			return null;
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 
 	/// <summary>

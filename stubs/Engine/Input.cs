@@ -116,7 +116,6 @@ namespace UnityEngine {
 	public struct Touch {
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
-		public int fingerId { get; set; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -132,7 +131,7 @@ namespace UnityEngine {
 		public static bool visible { get; set; } = true;
 	}
 
-	public enum CursorLockMode { None, Locked, Confined }
+	public enum CursorLockMode { None, Locked }
 
 	public enum KeyCode {
 		None, Backspace, Tab, Clear, Return, Pause, Escape, Space, Delete,

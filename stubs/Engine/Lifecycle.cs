@@ -208,7 +208,7 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>SendMessage/BroadcastMessage: every behaviour on the active objects given, disabled ones too.</summary>
+		/// <summary>BroadcastMessage: every behaviour on the active objects given, disabled ones too.</summary>
 		internal static void Send(List<GameObject> targets, string name, object value, SendMessageOptions options) {
 			bool received = false;
 			foreach (GameObject go in targets) {

@@ -111,12 +111,6 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public T[] GetComponents<T>() {
-			var list = new List<T>();
-			foreach (Component c in components) if (c is T t) list.Add(t);
-			return list.ToArray();
-		}
-
 		public T GetComponentInChildren<T>(bool includeInactive = false) {
 			T[] all = GetComponentsInChildren<T>(includeInactive);
 			return all.Length > 0 ? all[0] : default(T);
@@ -131,15 +125,6 @@ namespace UnityEngine {
 				foreach (Component c in go.components) if (c is T t) list.Add(t);
 			}
 			return list.ToArray();
-		}
-
-		public T GetComponentInParent<T>() {
-			for (Transform t = transform; t != null; t = t.parent) {
-				if (!t.gameObject.activeInHierarchy) continue;
-				T found = t.gameObject.GetComponent<T>();
-				if (found != null) return found;
-			}
-			return default(T);
 		}
 
 		public T AddComponent<T>() where T : Component {
@@ -186,12 +171,6 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			EngineHost.Send(new List<GameObject> { this }, methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			var objects = new List<GameObject>();
 			Collect(objects);
@@ -214,21 +193,11 @@ namespace UnityEngine {
 
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-
 		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
-		public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-
 		public bool CompareTag(string tag) => gameObject.tag == tag;
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			gameObject.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, null, options); }
 
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			gameObject.BroadcastMessage(methodName, parameter, options);
@@ -256,8 +225,6 @@ namespace UnityEngine {
 		internal bool awoken, started, live;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
-
-
 
 		public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
 

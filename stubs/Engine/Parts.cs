@@ -18,8 +18,6 @@ namespace UnityEngine {
 		}
 	}
 
-	public sealed class Canvas : Behaviour { }
-
 	public sealed class CanvasGroup : Behaviour {
 		public float alpha { get; set; } = 1f;
 	}
@@ -80,7 +78,6 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Vector3 point { get; set; }
-		public float distance { get; set; }
 	}
 
 	/// <summary>There are no colliders, so nothing is ever hit.</summary>
@@ -117,8 +114,6 @@ namespace UnityEngine {
 	public class Renderer : Component {
 		public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
 	}
-
-	public sealed class MeshRenderer : Renderer { }
 
 	public sealed class Mesh : Object {
 		public Vector3[] vertices { get; set; } = new Vector3[0];

@@ -25,8 +25,6 @@ namespace UnityEngine {
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 
-		public void SetParent(Transform p) { SetParent(p, true); }
-
 		public void SetParent(Transform p, bool worldPositionStays) {
 			if (ReferenceEquals(p, parentTransform)) return;
 			Vector3 pos = position, scale = lossyScale;
@@ -62,8 +60,6 @@ namespace UnityEngine {
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 
 		public Quaternion localRotation { get { return localRot; } set { localRot = value.Normalized(); } }
-
-		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 
 		public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 

@@ -1,4 +1,5 @@
-namespace Pool.AI {
-	/// The difficulty slider's levels, 0..4.
-	public enum AIDifficulty { VeryEasy, Easy, Normal, Hard, VeryHard }
+namespace Pool.AI
+{
+    /// The difficulty slider's levels, 0..4.
+    public enum AIDifficulty { VeryEasy, Easy, Normal, Hard, VeryHard }
 }
