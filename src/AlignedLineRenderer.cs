@@ -115,7 +115,12 @@ public class AlignedLineRenderer : MonoBehaviour
 
 	private void Build()
 	{
-		// A new mesh on every build; with fewer than two points it stays empty and draws nothing.
+		// A new mesh on every build, the old one destroyed; with fewer than two points it stays
+		// empty and draws nothing.
+		if (ml != null)
+		{
+			Destroy(ml);
+		}
 		ml = new Mesh();
 
 		DrawLine();

@@ -82,10 +82,9 @@ public class BallController : MonoBehaviour
 		splineController.SplineRoot = pocket.GetChild(0).gameObject;
 		splineController.Duration = Mathf.Lerp(0.75f, 0.25f, velocityRatio);
 		splineController.StartInterpolation(OnAnimationCompleted);
-		rot = angularVelocity;
-
-		// The cue ball follows the spline but does not spin.
-		enabled = !isCueBall;
+		// The cue ball follows the spline but does not spin; enabled marks the animation for every ball.
+		rot = isCueBall ? Vector3.zero : angularVelocity;
+		enabled = true;
 
 		AudioSource clip = pocket.GetComponent<AudioSource>();
 		if (clip != null)

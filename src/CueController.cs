@@ -597,8 +597,8 @@ public class CueController : MonoBehaviour
 		freeLookCam.m_TiltMin = -camPitch;
 		
 		pivotTransform.localPosition = new Vector3(pivotX, pivotY, pivotTransform.localPosition.z);
-		// Only X is set from angle; Y is taken from the current Z value.
-		transform.localEulerAngles = new Vector3(angle, transform.localEulerAngles.z, 
+		// Only X is set from angle; Y and Z are kept.
+		transform.localEulerAngles = new Vector3(angle, transform.localEulerAngles.y, 
 		                                         transform.localEulerAngles.z);
 		camTransform.localEulerAngles = new Vector3(camTransform.localEulerAngles.x,
 		                                            camRotY, camTransform.localEulerAngles.z);

@@ -14,10 +14,10 @@ public class FollowCam : AbstractTargetFollower
         transform.rotation = Quaternion.Lerp(transform.rotation, m_Target.rotation, deltaTime * m_RotSpeed);
 
         bool bPositionCondition = (transform.position - m_Target.position).sqrMagnitude < 0.0001f;
-        bool bRotationCondition = (transform.eulerAngles - m_Target.eulerAngles).sqrMagnitude < 0.0001f;
+        bool bRotationCondition = Quaternion.Angle(transform.rotation, m_Target.rotation) < 0.01f;
 
-        // The follower switches itself off once it is within 0.01 units and the Euler angles
-        // match. It must be re-enabled to follow again.
+        // The follower switches itself off once it is within 0.01 units and 0.01 degrees of the
+        // target. It must be re-enabled to follow again.
         if (bPositionCondition && bRotationCondition) enabled = false;
     }
 }

@@ -324,7 +324,7 @@ public class GameSetupUI : ScalableUI
 
     private void LoadTrickShot()
     {
-        GameManager.LoadTrickShot(GameManager.trickShot);
+        GameManager.LoadTrickShot(GameManager.isTrickShot ? GameManager.trickShot : GameManager.challange);
         // If no trick shot data is loaded, the previously placed balls are left untouched.
         if (GameManager.trickShotData == null)
         {

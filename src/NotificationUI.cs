@@ -55,7 +55,8 @@ public class NotificationUI : MonoBehaviour
 	{
 		// Reassigning notification text
 		notification.text = notificationText;
-		// Freshing animation with duaration 2seconds.
+		// Freshing animation with duaration 2seconds, after stopping a fade still running.
+		StopAllCoroutines();
 		StartCoroutine(FadeInAndOut(2));
 	}
 

@@ -45,9 +45,9 @@ public class OrbitCam : AbstractTargetFollower
         }
         else {
             // Arrival is tested before this frame's move, using thresholds of 0.1 units and
-            // matching Euler angles.
+            // 0.1 degrees between the rotations.
             targetReaced = (transform.position - m_Target.position).sqrMagnitude < 0.01f
-            && (transform.eulerAngles - m_Target.eulerAngles).sqrMagnitude < 0.01f;
+            && Quaternion.Angle(transform.rotation, m_Target.rotation) < 0.1f;
         }
 
         transform.position = Vector3.Lerp(transform.position, m_Target.position, deltaTime * m_MoveSpeed);

@@ -322,16 +322,6 @@ public class PoolManager : MonoBehaviour {
             return;
         }
 
-        // Check if a ball is overlapping
-        foreach (Ball ball in tableState.getBalls())
-        {
-            // The overlap check uses the unclamped new position. The snooker clamp below and the
-            // per-axis fallback can still move the ball onto another ball.
-            if (ball != cueBall && ball.overlaps(newBallPos, 1E-11)) {
-                return;
-            }
-        }
-
         if(currentGameType == Rules.GameType.GT_SNOOKER) {
             // Clamp the position if it's too far away from the D center
             Vector3 center = new Vector3((float)table.getWidth() / 2.0f, 0.0f, (float)table.getLength() - 0.7366f);
@@ -341,9 +331,19 @@ public class PoolManager : MonoBehaviour {
             newBallPos.x = ballPos.x;
             newBallPos.y = ballPos.z;
         }
+        newBallPos = new Point(xOK ? newBallPos.x : initialBallPos.x, yOK ? newBallPos.y : initialBallPos.y);
+
+        // Check if a ball is overlapping, at the position after the snooker clamp and the per-axis
+        // fallback
+        foreach (Ball ball in tableState.getBalls())
+        {
+            if (ball != cueBall && ball.overlaps(newBallPos, 1E-11)) {
+                return;
+            }
+        }
 
         // Move the ball
-        cueBall.setPos(new Point(xOK ? newBallPos.x : initialBallPos.x, yOK ? newBallPos.y : initialBallPos.y));
+        cueBall.setPos(newBallPos);
         Point pos = cueBall.getPos();
         gameShot.cue_x = pos.x;
         gameShot.cue_y = pos.y;
@@ -386,8 +386,8 @@ public class PoolManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only one shot can exist at a time. The field is set by StartReplay and cleared at the end of
-    /// StopShot.
+    /// Only one shot can exist at a time. The field is set by StartReplay and cleared by StopShot
+    /// once the rules have the shot.
     /// </summary>
     public bool CanShootBall() {
         return (shot == null);
@@ -467,6 +467,9 @@ public class PoolManager : MonoBehaviour {
             }
         }
         catch (System.Exception) {
+            // A shot that fails is dropped, so it is not retried every frame and the next one can
+            // be taken.
+            shot = null;
         }
     }
 
@@ -478,6 +481,9 @@ public class PoolManager : MonoBehaviour {
         if (manageGameState) {
             gameState.processShot(shot.getEventList(), gameShot);
         }
+        // Clearing the shot re-enables CanShootBall and stops ReplayShot. It comes before the
+        // placement below, which does nothing while a shot replays.
+        shot = null;
 
         Rules.Decision nextDecision = Rules.Decision.DEC_NO_DECISION;
         Transform cueBallTransform = balls[0];
@@ -613,9 +619,6 @@ public class PoolManager : MonoBehaviour {
             gameShot.decision = nextDecision;
             shotResult = gameState.beforeNextShot(gameShot);
         }
-        
-        // Clearing the shot re-enables CanShootBall and stops ReplayShot.
-        shot = null;
 
         if(useAimingSystem)
             aimingSystem.Show();

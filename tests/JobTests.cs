@@ -102,9 +102,24 @@ public class JobTests
 		Play play = new Play("click ButtonPlay", "click ButtonPassAndPlay", "toggle ToggleSnooker", "click ButtonStart", "wait 1");
 		Assert.Contains("Target: Any red", play.Screen());
 		Assert.Contains("[ButtonPlaceBall] Place ball", play.Screen());
+		// Held on against the edge of the D, the cue ball slides round it up to the green and stops short of it
+		play.Do("key B down", "key B up", "key LeftArrow down", "frames 120", "key LeftArrow up", "key B down", "key B up");
+		Point cue = State.tableState().getBall(Ball.Type.CUE).getPos();
+		Assert.DoesNotContain(State.tableState().getBalls(), b => b.getID() != Ball.Type.CUE && b.overlaps(cue, 1E-11));
 		play.Do(Break.Skip(1).ToArray());
 		Rules.GameStateSnooker snooker = (Rules.GameStateSnooker)State;
 		Assert.True(snooker.score1 > 0 || snooker.score2 > 0 || !snooker.isPlayer1());
+	}
+
+	[Fact]
+	public void PocketedCueBallAnimatesUntilItsSplineEnds()
+	{
+		Play play = new Play("click ButtonPlay", "click ButtonPassAndPlay", "click ButtonStart", "wait 1");
+		BallController cueBall = GameObject.Find("Balls8Ball").transform.GetChild(0).GetComponent<BallController>();
+		cueBall.Activate(Vector3.zero, Vector3.zero, Ball.State.POCKETED_SW, true);
+		Assert.True(cueBall.IsAnimating());
+		play.Do("wait 1");
+		Assert.False(cueBall.IsAnimating());
 	}
 
 	[Fact]

@@ -136,6 +136,14 @@ public class PhysicsTests
 		Assert.Equal(ShotResult.SR_SHOT_IMPOSSIBLE, game.executeShot(new GameShot { shotParams = sp }, ref shot));
 	}
 
+	[Fact]
+	public void QuarticSolverThatDoesNotConvergeReportsFailure()
+	{
+		double[] roots = new double[8];
+		Assert.Equal(PolyRoots.GSL_FAILURE, PolyRoots.PolyComplexSolve(new double[] { double.NaN, 0, 0, 0, 1 }, 5,
+			PolyRoots.PolyComplexWorkspaceAlloc(5), roots));
+	}
+
 	[Theory]
 	[InlineData(-90, 4, Event.Type.BALL_COLLISION)]
 	[InlineData(0, 4, Event.Type.RAIL_COLLISION)]

@@ -91,7 +91,7 @@ namespace Pool {
 
 				status = QRCompanion(m,n-1,z);
 
-				if(status > 0) {
+				if(status != GSL_SUCCESS) {
 					return GSL_FAILURE;
 				}
 

@@ -135,6 +135,12 @@ namespace UnityEngine {
 
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
+		/// <summary>The angle in degrees that turns one rotation into the other.</summary>
+		public static float Angle(Quaternion a, Quaternion b) {
+			double dot = (double)a.x * b.x + (double)a.y * b.y + (double)a.z * b.z + (double)a.w * b.w;
+			return (float)(2.0 * Math.Acos(Math.Min(Math.Abs(dot), 1.0)) * 180.0 / Math.PI);
+		}
+
 		internal Quaternion Normalized() {
 			float m = (float)Math.Sqrt(Dot(this, this));
 			return m < 1e-10f ? identity : new Quaternion(x / m, y / m, z / m, w / m);
